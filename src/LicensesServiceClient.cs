@@ -69,6 +69,7 @@ namespace GALREVAN.Dictionary.Licenses.Client
 
             this.Client.DefaultRequestHeaders.Remove("X-ApplicationId");
             this.Client.DefaultRequestHeaders.Add("X-ApplicationId", applicationId.ToString());
+            this.Client.DefaultRequestHeaders.Remove("X-PublicKey");
 
             if (!String.IsNullOrEmpty(settings.APIKey))
             {
@@ -82,10 +83,7 @@ namespace GALREVAN.Dictionary.Licenses.Client
             }
             else
             {
-                // X-PublicKey is only sent in the public key branch. A value left from an earlier
-                // call for another application is not removed when a later call takes an API key
-                // or basic auth branch.
-                this.Client.DefaultRequestHeaders.Remove("X-PublicKey");
+                // X-PublicKey is only sent in the public key branch; every call removes it first.
                 this.Client.DefaultRequestHeaders.Add("X-PublicKey", settings.PublicKey);
 
                 this.Client.DefaultRequestHeaders.Remove("Authorization");

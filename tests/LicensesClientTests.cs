@@ -136,6 +136,7 @@ namespace GALREVAN.Dictionary.Licenses.Client.Tests
             Assert.Equal("Bearer own-key", _requests[0].Headers["Authorization"]);
             Assert.Equal("/v1/license/key", _requests[1].Path);
             Assert.Equal("api-key", _requests[1].Headers["Authorization"]);
+            Assert.Null(_requests[1].Headers["X-PublicKey"]);
         }
     }
 }
