@@ -11,8 +11,7 @@ using Xunit;
 namespace GALREVAN.Dictionary.Licenses.Client.Tests
 {
     /// <summary>
-    /// Reaches the client as a host does, against a licensing service of the tests' own on
-    /// 127.0.0.1 that answers every request with Body and keeps each request's path and headers.
+    /// Reaches the client as a host does; the service here answers every request with _body.
     /// </summary>
     public class LicensesClientTests : IDisposable
     {
@@ -102,9 +101,10 @@ namespace GALREVAN.Dictionary.Licenses.Client.Tests
         {
             _body = body;
             var services = Services("APIKey", "api-key");
+            var client = services.GetRequiredService<ILicensesServiceClient>();
 
-            Assert.Null(await services.GetRequiredService<ILicensesServiceClient>().GetLicenseKey(ApplicationId));
-            Assert.Null(await services.GetRequiredService<ILicensesServiceClient>().GetLicense(ApplicationId));
+            Assert.Null(await client.GetLicenseKey(ApplicationId));
+            Assert.Null(await client.GetLicense(ApplicationId));
             Assert.Null(await services.GetRequiredService<ILicenseSource>().GetLicense(ApplicationId));
         }
 
