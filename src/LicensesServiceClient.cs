@@ -36,7 +36,8 @@ namespace GALREVAN.Dictionary.Licenses.Client
             // Headers are set on the shared client before each request, because settings and
             // credentials can differ per application.
             this.BuildHttpClient(applicationId);
-            var response = JsonConvert.DeserializeObject<ResponseObject<string>>(await (await this.Client.GetAsync(url)).Content.ReadAsStringAsync());
+            using var message = await this.Client.GetAsync(url);
+            var response = JsonConvert.DeserializeObject<ResponseObject<string>>(await message.Content.ReadAsStringAsync());
             if (response == null || response.Data == null)
             {
                 return null;
@@ -49,7 +50,8 @@ namespace GALREVAN.Dictionary.Licenses.Client
         {
             var url = BuildUrl(applicationId, baseUrl ?? "");
             this.BuildHttpClient(applicationId);
-            var response = JsonConvert.DeserializeObject<ResponseObject<LicenseResponseModel>>(await (await this.Client.GetAsync(url)).Content.ReadAsStringAsync());
+            using var message = await this.Client.GetAsync(url);
+            var response = JsonConvert.DeserializeObject<ResponseObject<LicenseResponseModel>>(await message.Content.ReadAsStringAsync());
             if (response == null || response.Data == null)
             {
                 return null;
