@@ -48,7 +48,7 @@ namespace GALREVAN.Dictionary.Licenses.Client
 
         public async Task<ResponseObject<LicenseResponseModel>?> GetLicense(Guid applicationId)
         {
-            var url = BuildUrl(applicationId, baseUrl ?? "");
+            var url = BuildUrl(applicationId, baseUrl);
             this.BuildHttpClient(applicationId);
             using var message = await this.Client.GetAsync(url);
             var response = JsonConvert.DeserializeObject<ResponseObject<LicenseResponseModel>>(await message.Content.ReadAsStringAsync());
@@ -76,12 +76,12 @@ namespace GALREVAN.Dictionary.Licenses.Client
             if (!String.IsNullOrEmpty(settings.APIKey))
             {
                 this.Client.DefaultRequestHeaders.Remove("Authorization");
-                this.Client.DefaultRequestHeaders.Add("Authorization", settings.APIKey ?? "");
+                this.Client.DefaultRequestHeaders.Add("Authorization", settings.APIKey);
             }
             else if (!String.IsNullOrEmpty(settings.BasicAuthKey))
             {
                 this.Client.DefaultRequestHeaders.Remove("Authorization");
-                this.Client.DefaultRequestHeaders.Add("Authorization", settings.BasicAuthKey ?? "");
+                this.Client.DefaultRequestHeaders.Add("Authorization", settings.BasicAuthKey);
             }
             else
             {
